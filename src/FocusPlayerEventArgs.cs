@@ -1,0 +1,4 @@
+public class FocusPlayerEventArgs : System.EventArgs
+{
+    public int FocusedPlayer { get; set; }
+}

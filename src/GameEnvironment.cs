@@ -1,0 +1,5 @@
+public enum GameEnvironment
+{
+    Land,
+    Air
+}

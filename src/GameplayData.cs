@@ -1,0 +1,12 @@
+// The race's state, which every race job reads; GameplayManager keeps it from the events.
+public static class GameplayData
+{
+    public static Character Player;
+    public static bool Playing;
+    public static bool Pause;
+    public static bool Offgame = true;
+    public static bool IsTurboEnabled;
+    public static bool IsTurboEnding;
+    public static int ComboAmount;
+    public static float RaceTime;
+}

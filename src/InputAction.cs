@@ -1,0 +1,5 @@
+public enum InputAction
+{
+    Left,
+    Right
+}

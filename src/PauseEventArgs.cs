@@ -1,0 +1,4 @@
+public class PauseEventArgs : System.EventArgs
+{
+    public bool SmoothPause { get; set; }
+}

@@ -1,0 +1,4 @@
+public class PlayerInputKeyEventArgs : System.EventArgs
+{
+    public InputAction InputAction { get; set; }
+}

@@ -1,0 +1,4 @@
+public class SpawnFreeObjEventArgs : System.EventArgs
+{
+    public Lane LaneIni { get; set; }
+}
