@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,34 @@ public abstract class SceneTest : IDisposable
     {
         component.gameObject.SetActive(true);
         return component;
+    }
+
+    // CoreConfig with two selectable models; gives the models' transforms.
+    protected static Transform[] config(GameEnvironment environment)
+    {
+        var config = inactive().AddComponent<CoreConfig>();
+        config.gameEnvironment = environment;
+        config.players = new[] { -3f, 3f }.Select(x => new PlayerConfig { playerSelection = new GameObject() }).ToArray();
+        config.players[0].playerSelection.transform.position = new Vector3(-3f, 0f, -50f);
+        config.players[1].playerSelection.transform.position = new Vector3(3f, 0f, -50f);
+        return active(config).players.Select(p => p.playerSelection.transform).ToArray();
+    }
+
+    // The race's managers, as the race scene has them.
+    protected static void race()
+    {
+        active(inactive().AddComponent<GameplayManager>());
+        active(inactive().AddComponent<LaneManager>());
+    }
+
+    protected static T racer<T>(float x) where T : Racer, new()
+    {
+        var go = inactive();
+        go.transform.position = new Vector3(x, 0f, 0f);
+        var racer = go.AddComponent<T>();
+        racer.rb = go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>();
+        return active(racer);
     }
 
     public void Dispose()
