@@ -9,10 +9,11 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
     // Inactive, so that inspector fields are set before Awake and OnEnable, as scene loading does.
-    protected static GameObject inactive()
+    protected static GameObject inactive(float x = 0f, float z = 0f)
     {
         var go = new GameObject();
         go.SetActive(false);
+        go.transform.position = new Vector3(x, 0f, z);
         return go;
     }
 
@@ -27,9 +28,7 @@ public abstract class SceneTest : IDisposable
     {
         var config = inactive().AddComponent<CoreConfig>();
         config.gameEnvironment = environment;
-        config.players = new[] { -3f, 3f }.Select(x => new PlayerConfig { playerSelection = new GameObject() }).ToArray();
-        config.players[0].playerSelection.transform.position = new Vector3(-3f, 0f, -50f);
-        config.players[1].playerSelection.transform.position = new Vector3(3f, 0f, -50f);
+        config.players = new[] { -3f, 3f }.Select(x => new PlayerConfig { playerSelection = inactive(x, -50f) }).ToArray();
         return active(config).players.Select(p => p.playerSelection.transform).ToArray();
     }
 
@@ -42,8 +41,7 @@ public abstract class SceneTest : IDisposable
 
     protected static T racer<T>(float x) where T : Racer, new()
     {
-        var go = inactive();
-        go.transform.position = new Vector3(x, 0f, 0f);
+        var go = inactive(x);
         var racer = go.AddComponent<T>();
         racer.rb = go.AddComponent<Rigidbody>();
         go.AddComponent<BoxCollider>();
