@@ -66,15 +66,15 @@ T racer<T>(string name, float x, float z) where T : Racer, new()
 }
 
 var player = racer<Player>("Player", 0f, 0f);
-var legacy = racer<Opponent>("Opponent 0", -3.5f, 10f).gameObject.AddComponent<Animation>();
+var opponents = new[] { racer<Opponent>("Opponent 0", -3.5f, 10f), racer<Opponent>("Opponent 1", 3.5f, 20f) };
+var legacy = opponents[0].gameObject.AddComponent<Animation>();
 legacy.AddClip(new AnimationClip { length = 1f }, "Run");
 legacy.AddClip(new AnimationClip { length = 0.6f }, "Hit");
-legacy.gameObject.AddComponent<OpponentLegacyAnimation>().anim = legacy;
-var mecanim = racer<Opponent>("Opponent 1", 3.5f, 20f).gameObject.AddComponent<Animator>();
+opponents[0].gameObject.AddComponent<OpponentLegacyAnimation>().anim = legacy;
+var mecanim = opponents[1].gameObject.AddComponent<Animator>();
 mecanim.stateLengths["run"] = 1f;
 mecanim.stateLengths["hit"] = 0.6f;
-mecanim.gameObject.AddComponent<OpponentMecanimAnimation>().anim = mecanim;
-var opponents = new[] { legacy.GetComponent<Opponent>(), mecanim.GetComponent<Opponent>() };
+opponents[1].gameObject.AddComponent<OpponentMecanimAnimation>().anim = mecanim;
 
 var track = inactive("Track").AddComponent<Renderer>();
 track.gameObject.AddComponent<TrackAnimator>();
