@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class OpponentMecanimAnimation : OpponentAnimation
@@ -40,8 +41,15 @@ public class OpponentMecanimAnimation : OpponentAnimation
             resetCondition();
             anim.SetBool(hitCondition, true);
             setLastCondition(hitCondition);
-            Invoke("disableHit", anim.GetCurrentAnimatorStateInfo(0).length);
+            StartCoroutine(disableHitAfterHitState());
         }
+    }
+
+    // The animator takes the hit transition at its update, after the scripts of this frame.
+    private IEnumerator disableHitAfterHitState()
+    {
+        yield return new WaitForEndOfFrame();
+        Invoke("disableHit", (anim.IsInTransition(0) ? anim.GetNextAnimatorStateInfo(0) : anim.GetCurrentAnimatorStateInfo(0)).length);
     }
 
     protected override void disableHit()

@@ -62,6 +62,7 @@ public class EffectsTests : SceneTest
     {
         var go = inactive();
         var anim = go.AddComponent<Animator>();
+        anim.stateLengths["run"] = 1f;
         anim.stateLengths["hit"] = 0.5f;
         anim.speed = 1.5f;
         go.AddComponent<OpponentMecanimAnimation>().anim = anim;

@@ -97,11 +97,12 @@ namespace UnityEngine
         public float length;
     }
 
-    // Mecanim: each bool parameter enters the state of its name when set true; stateLengths holds those states' lengths.
+    // Mecanim: a bool parameter set true makes the animator, at its next update, start a transition to the
+    // state of its name, which ends at the update after; stateLengths holds those states' lengths.
     public class Animator : Component
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private string state = string.Empty;
+        private string state = string.Empty, nextState = string.Empty, wanted = string.Empty;
         public readonly Dictionary<string, float> stateLengths = new Dictionary<string, float>();
         public float speed = 1f;
 
@@ -109,14 +110,29 @@ namespace UnityEngine
         {
             bools[name] = value;
             if (value)
-                state = name;
+                wanted = name;
         }
 
         public bool GetBool(string name) { return bools.GetValueOrDefault(name); }
 
+        public bool IsInTransition(int layerIndex) { return nextState != string.Empty; }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { length = stateLengths.GetValueOrDefault(state) };
+        }
+
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { length = stateLengths.GetValueOrDefault(nextState) };
+        }
+
+        internal void update()
+        {
+            if (nextState != string.Empty)
+                (state, nextState) = (nextState, string.Empty);
+            if (wanted != state)
+                nextState = wanted;
         }
     }
 

@@ -98,7 +98,7 @@ namespace UnityEngine
         private readonly List<(IEnumerator routine, int frame)> coroutines = new List<(IEnumerator, int)>();
         private readonly List<(float time, string method)> invokes = new List<(float, string)>();
 
-        // Runs until its first yield; resumed once a frame from the next frame on.
+        // Runs until its first yield; resumed once a frame from the next frame on, or at the end of the frame after a WaitForEndOfFrame.
         public void StartCoroutine(IEnumerator routine)
         {
             if (step(routine))
@@ -130,14 +130,21 @@ namespace UnityEngine
 
         internal void resume()
         {
-            foreach (var coroutine in coroutines.Where(c => c.frame < Engine.frame).ToList())
-                if (!step(coroutine.routine))
-                    coroutines.Remove(coroutine);
+            resume(coroutines.Where(c => c.frame < Engine.frame && !(c.routine.Current is WaitForEndOfFrame)));
             foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
             {
                 invokes.Remove(due);
                 call(due.method);
             }
+        }
+
+        internal void endOfFrame() { resume(coroutines.Where(c => c.routine.Current is WaitForEndOfFrame)); }
+
+        private void resume(IEnumerable<(IEnumerator routine, int frame)> due)
+        {
+            foreach (var coroutine in due.ToList())
+                if (!step(coroutine.routine))
+                    coroutines.Remove(coroutine);
         }
 
         // The engine calls a script's messages, private ones and those of its base classes too; an exception is printed.
@@ -181,6 +188,8 @@ namespace UnityEngine
                     body.position += body.velocity * Time.fixedDeltaTime;
                 behaviours.ForEach(b => b.call("Update"));
                 behaviours.ForEach(b => b.resume());
+                components.OfType<Animator>().ToList().ForEach(a => a.update());
+                behaviours.ForEach(b => b.endOfFrame());
             }
         }
 
@@ -191,6 +200,10 @@ namespace UnityEngine
             objects.Clear();
             Time.time = 0f;
         }
+    }
+
+    public class WaitForEndOfFrame
+    {
     }
 
     public static class Time
