@@ -94,9 +94,7 @@ public abstract class Character : MonoBehaviour
     #region common
     protected Lane onNextLane(Lane current, InputAction action)
     {
-        NextLaneEventArgs e = null;
-        
-        e = EventManager.OnNextLane(current, action);
+        NextLaneEventArgs e = EventManager.OnNextLane(current, action);
           
         if (e != null)
             return e.NewLane;

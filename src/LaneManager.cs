@@ -97,7 +97,7 @@ public sealed class LaneManager : MonoBehaviour
                 nextLane = action == InputAction.Left ? Lane.MiddleRight : Lane.Right;
             }
 
-            return nextLane; ;
+            return nextLane;
         }
     }
 
