@@ -3,7 +3,7 @@ using UnityEngine;
 public class TrackAnimator : MonoBehaviour {
 	private Renderer rend;
 	private float offset;
-	private string text = "_MainTex";
+	private string textureName = "_MainTex";
 	public float speed = 10f;
 
 	void Start()
@@ -14,6 +14,6 @@ public class TrackAnimator : MonoBehaviour {
 	void FixedUpdate()
 	{
 		offset += speed * 0.01f;
-		rend.material.SetTextureOffset(text, new Vector2(-offset, 0));
+		rend.material.SetTextureOffset(textureName, new Vector2(-offset, 0));
 	}
 }
