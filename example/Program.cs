@@ -1,4 +1,4 @@
-// The start: builds the race scene from the game's scripts on the UnityEngine stand-in, plays the
+// The example: builds the race scene from the game's scripts on the UnityEngine stand-in, plays the
 // game's input and events from standard input, one command a line, and prints what the scripts did.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The race's state, which every race job reads; GameplayManager keeps it from the events.
+// The race's state, which the race's scripts read; GameplayManager keeps it from the events.
 public static class GameplayData
 {
     public static Character Player;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine, not the engine: the built-in components, assets and inspector
-// attributes that the game's scripts use, with only the members that they, the start and the tests call.
+// attributes that the game's scripts use, with only the members that they, the example and the tests call.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine, not the engine: the objects, components and player loop that the
-// game's scripts, the start and the tests call. Engine.Run plays frames as Unity's player loop does.
+// game's scripts, the example and the tests call. Engine.Run plays frames as Unity's player loop does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
